@@ -1,0 +1,23 @@
+using UnityEngine;
+using TMPro;
+
+public class StoreBuyButton : MonoBehaviour
+{
+    public GameObject fishingController;
+    private int currentMoney;
+
+    public GameObject storeText;
+    
+    private void OnMouseDown()
+    {
+        Rod currentRod = fishingController.GetComponent<FishingController>().data.rods[fishingController.GetComponent<FishingController>().currentRodIndex + 1];
+        if(fishingController.GetComponent<FishingController>().money < currentRod.price) {
+            storeText.GetComponent<TextMeshPro>().text = "Hey, you're too poor for that man! Go stimulate the economy some more, then we'll talk.";
+        } else {
+            fishingController.GetComponent<FishingController>().currentRodIndex  = fishingController.GetComponent<FishingController>().currentRodIndex + 1;
+            fishingController.GetComponent<FishingController>().AddMoney(-currentRod.price);
+            fishingController.GetComponent<FishingController>().SetState(State.Walking);
+        }
+        
+    }
+}
