@@ -218,7 +218,7 @@ public class FishingController : MonoBehaviour
       ""I'm a different man now."",
       ""Stronger, fitter and Much. More."",
       ""Vengeful."",
-      ""I''ve bided my time, perfecting my skills"",
+      ""I've bided my time, perfecting my skills"",
       ""and now it's time for me to take revenge"",
       ""on the creatures that ruined my life."",
       ""Those gods forsaken FISH."",
@@ -356,9 +356,9 @@ public class FishingController : MonoBehaviour
             List<Fish> pageFish = data.fish.Skip(page*pageSize).Take(pageSize).ToList();
             try {
                 GameObject.Find("Fish 1").GetComponent<PrefabFishDisplay>().fish = pageFish[0];
-                GameObject.Find("Fish 2").GetComponent<PrefabFishDisplay>().fish = pageFish[1];
-                GameObject.Find("Fish 3").GetComponent<PrefabFishDisplay>().fish = pageFish[2];
-                GameObject.Find("Fish 4").GetComponent<PrefabFishDisplay>().fish = pageFish[3];
+                GameObject.Find("Fish 2").GetComponent<PrefabFishDisplay>().fish = pageFish.ElementAtOrDefault(1);
+                GameObject.Find("Fish 3").GetComponent<PrefabFishDisplay>().fish = pageFish.ElementAtOrDefault(2);
+                GameObject.Find("Fish 4").GetComponent<PrefabFishDisplay>().fish = pageFish.ElementAtOrDefault(3);
 
             }catch (Exception e) {
                 Debug.Log("couldnt update fish");

@@ -43,9 +43,11 @@ public class StoreScript : MonoBehaviour
             fishingController.GetComponent<FishingController>().SetState(State.InShop);
             storeText.GetComponent<TextMeshPro>().text = storeKeeperDialogue[Random.Range(0, storeKeeperDialogue.Length)];
 
-            if(fishingController.GetComponent<FishingController>().currentRodIndex == 3) {
+            if(fishingController.GetComponent<FishingController>().currentRodIndex == fishingController.GetComponent<FishingController>().data.rods.Count - 1) {
                 nextRodText.GetComponent<TextMeshPro>().text = "Hey, I've got a special secret I'm going to share to you, since you've caught so many fish!";
                 nextRodCost.GetComponent<TextMeshPro>().text = "Cost: 1000";
+            } else {
+                ActivateShop();
             }
         }
        
