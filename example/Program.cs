@@ -108,7 +108,7 @@ public static class Program
         controller.fisherman = Art("Fisherman", null, 0f, -1f, "Fisherman").gameObject;
         controller.fisherman.AddComponent<Animator>();
         controller.fisherman.AddComponent<PlayerController>().fishingController = controllerObject;
-        controller.speechBubble = Make("Speech Bubble", controller.fisherman.transform, 0.25f, 0.3f);
+        controller.speechBubble = Make("Speech Bubble", controller.fisherman.transform, 0f, 0f);
         controller.speechBubble.AddComponent<LockToParent>();
         controller.speechText = Text("Speech Text", controller.speechBubble.transform, 0f, 0f, "");
         controller.description = Text("Description", null, 0f, 3f, "").gameObject;

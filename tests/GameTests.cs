@@ -281,10 +281,12 @@ public class GameTests
         Do("escape", "click Next Page");
         Assert.Equal("Trumpet fish", Text("Fish 1"));
         Do("click Next Page", "click Next Page");
+        Assert.Equal(2, game.page);
         Assert.Equal("Placeholder Fish", Text("Fish 1"));
         Assert.Equal(new[] { "", "", "" }, new[] { 2, 3, 4 }.Select(i => Text("Fish " + i)));
         Assert.Null(SpriteOf("Fish 4"));
         Do("click Previous Page", "click Previous Page", "click Previous Page");
+        Assert.Equal(0, game.page);
         Assert.Equal("Sword Fish", Text("Fish 1"));
         Do("click Exit");
         Assert.Null(GameObject.Find("FishDex Menu"));
