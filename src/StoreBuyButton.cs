@@ -10,6 +10,9 @@ public class StoreBuyButton : MonoBehaviour
     
     private void OnMouseDown()
     {
+        if(fishingController.GetComponent<FishingController>().currentRodIndex == fishingController.GetComponent<FishingController>().data.rods.Count - 1) {
+            return;
+        }
         Rod currentRod = fishingController.GetComponent<FishingController>().data.rods[fishingController.GetComponent<FishingController>().currentRodIndex + 1];
         if(fishingController.GetComponent<FishingController>().money < currentRod.price) {
             storeText.GetComponent<TextMeshPro>().text = "Hey, you're too poor for that man! Go stimulate the economy some more, then we'll talk.";

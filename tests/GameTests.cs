@@ -257,6 +257,14 @@ public class GameTests
         Do("click Shop", "click Buy", "click Shop");
         Assert.StartsWith("Hey, I've got a special secret", Text("Next Rod"));
         Assert.Equal("Cost: 1000", Text("Next Rod Cost"));
+        // No rod is left to buy: Buy does nothing.
+        TextWriter error = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        Do("click Buy");
+        Console.SetError(error);
+        Assert.Equal("", log.ToString());
+        Assert.Equal(2, game.currentRodIndex);
     }
 
     [Fact]
