@@ -13,12 +13,12 @@ public class StoreBuyButton : MonoBehaviour
         if(fishingController.GetComponent<FishingController>().currentRodIndex == fishingController.GetComponent<FishingController>().data.rods.Count - 1) {
             return;
         }
-        Rod currentRod = fishingController.GetComponent<FishingController>().data.rods[fishingController.GetComponent<FishingController>().currentRodIndex + 1];
-        if(fishingController.GetComponent<FishingController>().money < currentRod.price) {
+        Rod nextRod = fishingController.GetComponent<FishingController>().data.rods[fishingController.GetComponent<FishingController>().currentRodIndex + 1];
+        if(fishingController.GetComponent<FishingController>().money < nextRod.price) {
             storeText.GetComponent<TextMeshPro>().text = "Hey, you're too poor for that man! Go stimulate the economy some more, then we'll talk.";
         } else {
             fishingController.GetComponent<FishingController>().currentRodIndex  = fishingController.GetComponent<FishingController>().currentRodIndex + 1;
-            fishingController.GetComponent<FishingController>().AddMoney(-currentRod.price);
+            fishingController.GetComponent<FishingController>().AddMoney(-nextRod.price);
             fishingController.GetComponent<FishingController>().SetState(State.Walking);
         }
         
